@@ -89,7 +89,7 @@ namespace BaltieProject
         {
             // Red reuses the form's existing figure, so only green must be added to the space.
             BALTIE_red = Baltie;
-            BALTIE_green = new Baltie(System.Drawing.Color.FromArgb(0xFF, 0x24, 0x00));
+            BALTIE_green = new Baltie(System.Drawing.Color.FromArgb(0x24, 0xFF, 0x00));
             BaltieSpace.Add(BALTIE_green);
         }
 

@@ -12,7 +12,7 @@ namespace SGP.Baltie
 {
     public class Baltie
     {
-        internal readonly Color Color;
+        public readonly Color Color;
         internal BaltieSpace Space;
         internal bool Shown;
         public int X, Y, Z;

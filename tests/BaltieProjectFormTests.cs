@@ -45,6 +45,7 @@ public class BaltieProjectFormTests
         Assert.True(Run().WaitOne(30000));
         Assert.Equal(new[] { Tuple.Create(17, 0, 0), Tuple.Create(15, 0, 0) }, form.BaltieSpace.Balties.Select(baltie => Tuple.Create(baltie.X, baltie.Y, baltie.Z)));
         Assert.Equal(new[] { Tuple.Create(17, 0, 0), Tuple.Create(18, 0, 0) }, form.BaltieSpace.Items.Keys.OrderBy(cell => cell.Item1));
+        Assert.Equal(255, form.BaltieSpace.Balties[1].Color.G);
     }
 
     [Fact]
