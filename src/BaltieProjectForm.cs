@@ -114,7 +114,7 @@ namespace BaltieProject
                     {
                         // Runs in parallel with the loop for green below; the two loops share no
                         // ordering, so red's and green's steps may interleave in any way.
-                        for (int i_m712b = 0, i_mf1c1 = 15; i_m712b < i_mf1c1; i_m712b++)
+                        for (int step = 0, steps = 15; step < steps; step++)
                         {
                             BALTIE_red.Go();
                             BALTIE_red.Conjure(@"SGP.32.sgpm");
@@ -124,7 +124,7 @@ namespace BaltieProject
             (new XAnimationThread(
                     delegate
                     {
-                        for (int i_m7aa9 = 0, i_mc226 = 15; i_m7aa9 < i_mc226; i_m7aa9++)
+                        for (int step = 0, steps = 15; step < steps; step++)
                         {
                             BALTIE_green.Go();
                             BALTIE_green.Unconjure();
